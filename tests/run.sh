@@ -15,7 +15,7 @@ end() { kill -TERM "$1" 2>/dev/null; wait "$1" 2>/dev/null; code=$?; }
 
 out=$(mono $exe /?)
 check "/? prints the example call" '[[ $out == *"Example-Call: ProcessManager.exe kill"* ]]'
-check "/? names what kill ends" '[[ $out == *"'"'GatewaySysTray'"' and '"'ENI Server'"'"* ]]'
+check "/? names what kill ends" '[[ $out == *"This call will kill the processes"*"GatewaySysTray"*"ENI Server"* ]]'
 
 trays=()
 for name in CoDeSysSPSysTray CoDeSysSPSysTray CoDeSysControlSysTray GatewaySysTray; do start $name; trays+=($pid); done
