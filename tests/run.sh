@@ -13,7 +13,7 @@ start() { "$dir/$1" 300 & pid=$!; sleep 0.3; }
 # Ends a started process; code tells how it ended: 137 if it was already killed, 143 if it still ran.
 end() { kill -TERM "$1" 2>/dev/null; wait "$1" 2>/dev/null; code=$?; }
 
-out=$(mono $exe /?)
+out=$(mono $exe "/?")
 check "/? prints the example call" '[[ $out == *"Example-Call: ProcessManager.exe kill"* ]]'
 check "/? names what kill ends" '[[ $out == *"This call will kill the processes"*"GatewaySysTray"*"ENI Server"* ]]'
 
