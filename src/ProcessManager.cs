@@ -48,6 +48,7 @@ namespace ALDARIO.Combivis.Setup
           {
             // Some services does not exist on a system (e.g. HMI: Control and ServiceControl)
           }
+          ss.Dispose();
         }
 
         //--------------------------
@@ -68,6 +69,7 @@ namespace ALDARIO.Combivis.Setup
             // skipped so the rest still run.
             try { proc.Kill(); }
             catch { /* DO Nothing*/ }
+            proc.Dispose();
           }
         }
       }
