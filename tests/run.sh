@@ -27,7 +27,7 @@ end $other; check "kill leaves another process running" '[ $code -eq 143 ]'
 
 out=$(mono $exe); status=$?
 check "no argument prints Invalid parameters and exits 0" '[ "$out" = "Invalid parameters" ] && [ $status -eq 0 ]'
-for arg in /? unknown; do
+for arg in "/?" unknown; do
   start GatewaySysTray
   out=$(mono $exe "$arg")
   end $pid; check "$arg ends no tray process" '[ $code -eq 143 ]'
