@@ -54,12 +54,12 @@ namespace ALDARIO.Combivis.Setup
         //--------------------------
         // Process kills
         //--------------------------
-        List<String> proceses = new List<String>();
-        proceses.Add("CoDeSysSPSysTray");
-        proceses.Add("CoDeSysControlSysTray");
-        proceses.Add("GatewaySysTray");
+        List<String> processes = new List<String>();
+        processes.Add("CoDeSysSPSysTray");
+        processes.Add("CoDeSysControlSysTray");
+        processes.Add("GatewaySysTray");
 
-        foreach (String p in proceses)
+        foreach (String p in processes)
         {
           // GetProcessesByName takes the name without ".exe" and returns an empty array when
           // nothing is running, so absent tray programs are skipped.
